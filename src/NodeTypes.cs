@@ -1,0 +1,9 @@
+/// <summary>
+/// The kinds of map cell: walkable path, wall, and open air.
+/// </summary>
+public enum NodeTypes
+{
+    Path,
+    Wall,
+    Air
+}
