@@ -601,7 +601,7 @@ public class Pathfinding : MonoBehaviour
                 for (int x = 0; x < mapWidth; x++)
                 {
 
-                    if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Open)
+                    if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Path)
                     {
                         // One full-grid array is allocated per open cell, so memory grows with
                         // (cells)². For a 20×20×1 grid that is 400 arrays of 400 entries each.
@@ -614,7 +614,7 @@ public class Pathfinding : MonoBehaviour
                             {
                                 for (int w = 0; w < mapWidth; w++)
                                 {
-                                    if (m_graph.nodes[w, j, count].nodeType == NodeTypes.Open)
+                                    if (m_graph.nodes[w, j, count].nodeType == NodeTypes.Path)
                                     { 
                                    // Infinity marks "no known route yet". Pairs that are never
                                    // relaxed stay infinite and keep an empty path list.
@@ -638,11 +638,11 @@ public class Pathfinding : MonoBehaviour
             {
                 for (int x = 0; x < mapWidth; x++)
                 {
-                    if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Open)
+                    if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Path)
                     {
                         foreach (Nodes item in m_graph.nodes[x, y, z].adjacentNodes)
                         {
-                            if (item.nodeType == NodeTypes.Open)
+                            if (item.nodeType == NodeTypes.Path)
                             {
                                 // Neighbours are undirected, so both directions are filled at
                                 // once. The infinity test stops the reverse visit from adding the
@@ -675,7 +675,7 @@ public class Pathfinding : MonoBehaviour
                 {
                     // Only open cells have arrays allocated, so every index into dist or
                     // lookupTable must be guarded by an Open check like this one.
-                    if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Open)
+                    if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Path)
                     {
                         for (int i = 0; i < mapDepth; i++)
                         {
@@ -684,7 +684,7 @@ public class Pathfinding : MonoBehaviour
 
                                 for (int k = 0; k < mapWidth; k++)
                                 {
-                                    if (m_graph.nodes[k, j, i].nodeType == NodeTypes.Open)
+                                    if (m_graph.nodes[k, j, i].nodeType == NodeTypes.Path)
                                     {
                                         if (m_graph.nodes[x, y, z] != m_graph.nodes[k, j, i])
                                         {
@@ -694,7 +694,7 @@ public class Pathfinding : MonoBehaviour
                                                 {
                                                     for (int l = 0; l < mapWidth; l++)
                                                     {
-                                                        if (m_graph.nodes[l, s, q].nodeType == NodeTypes.Open)
+                                                        if (m_graph.nodes[l, s, q].nodeType == NodeTypes.Path)
                                                         {
                                                             if (m_graph.nodes[k, j, i] != m_graph.nodes[l, s, q])
                                                             {
