@@ -24,7 +24,7 @@ public static class Example
         { "2DSmallMap1", new[] { 1, 1, 18, 18, 0 } },
         { "2DSmallMap2", new[] { 1, 1, 18, 18, 0 } },
         { "3DMap1", new[] { 1, 1, 9, 5, 9 } },
-        { "3DMap2", new[] { 1, 1, 7, 20, 7 } }
+        { "3DMap2", new[] { 1, 1, 5, 27, 7 } }
     };
 
     // One character a tile colour: black, white, green, red, yellow, light blue, magenta.

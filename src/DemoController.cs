@@ -64,14 +64,19 @@ public class DemoController : MonoBehaviour
     public void UpdateStartNodePos()
     {
         // Moves the start only to an in-bounds cell that is not Wall or Air and is not the goal
-        // cell. Otherwise startX/Y/Z keep the new values but startNode stays put. goalNode must
-        // already be set.
+        // cell. Otherwise startX/Y/Z go back to the current start. goalNode must already be set.
         if (m_graph.WithinBounds(startX, startY, startZ)&& m_graph.nodes[startX, startY, startZ].nodeType != NodeTypes.Wall && m_graph.nodes[startX, startY, startZ].nodeType != NodeTypes.Air && m_graph.nodes[startX, startY, startZ]!= m_graph.nodes[ goalNode.xIndex, goalNode.yIndex, goalNode.zIndex])
         {
             startNode = m_graph.nodes[startX, startY, startZ];            
             // ResetSearch rebuilds every node, and CreateMap then points startNode at the new node
             // with the same coordinates.
             ResetSearch();
+        }
+        else
+        {
+            startX = startNode.xIndex;
+            startY = startNode.yIndex;
+            startZ = startNode.zIndex;
         }
     }
     public void UpdateGoalNodePos()
@@ -81,6 +86,12 @@ public class DemoController : MonoBehaviour
         {
             goalNode = m_graph.nodes[goalX, goalY, goalZ];
             ResetSearch();
+        }
+        else
+        {
+            goalX = goalNode.xIndex;
+            goalY = goalNode.yIndex;
+            goalZ = goalNode.zIndex;
         }
     }
     public void CreateMap()

@@ -58,7 +58,7 @@ public class Graph : MonoBehaviour
         //south
         new Vector3(0, 1, -1),
         new Vector3(1, 0, -1),
-        new Vector3(-1, -1, -1),
+        new Vector3(0, -1, -1),
         new Vector3(-1, 0, -1),
         //even
         new Vector3(0, 1, 0),

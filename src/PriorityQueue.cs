@@ -304,6 +304,11 @@ public class PriorityQueue<T>
 
             rootNodes[minRootHeapPosition] = heap[minRootHeapPosition][0];
         }
+        else if (heap[minRootHeapPosition].Count == 1)
+        {
+            // With one node left, that node becomes the tree's root in rootNodes.
+            rootNodes[minRootHeapPosition] = heap[minRootHeapPosition][0];
+        }
         else if (heap[minRootHeapPosition].Count < 1)
         {
             // An emptied tree is dropped from both lists so their indexes stay aligned.

@@ -95,4 +95,26 @@ public class GraphTests
     {
         Assert.Equal(new List<float> { 1, 2, 3, 4, 5, 6 }, DequeueAll("Binary", 5, 1, 4, 6, 2, 3));
     }
+
+    [Fact]
+    public void Fibonacci_queue_gives_every_node_back_once()
+    {
+        List<float> given = DequeueAll("Fibonacci", 5, 1, 4, 6, 2, 3);
+        given.Sort();
+        Assert.Equal(new List<float> { 1, 2, 3, 4, 5, 6 }, given);
+    }
+
+    [Fact]
+    public void Every_3D_step_can_be_taken_back()
+    {
+        Graph graph = NewGraph(true);
+        graph.Init3D(new int[3, 3, 3]);
+        foreach (Nodes node in graph.nodes)
+        {
+            foreach (Nodes neighbour in node.adjacentNodes)
+            {
+                Assert.Contains(node, neighbour.adjacentNodes);
+            }
+        }
+    }
 }

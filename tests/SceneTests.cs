@@ -217,6 +217,9 @@ public class SceneTests
         Assert.Equal((18, 18, 0), Where(tiles, 'G')[0]);
         Assert.Equal('#', tiles[3, 8, 0]);
         Assert.Equal('#', tiles[12, 12, 0]);
+        // The refused cells are not kept: a reset rebuilds the map around the start and goal shown.
+        Then("StartSearch", "ResetSearch", "StartSearch");
+        AssertPath();
     }
 
     [Fact]
