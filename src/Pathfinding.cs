@@ -674,7 +674,7 @@ public class Pathfinding : MonoBehaviour
                 for (int x = 0; x < mapWidth; x++)
                 {
                     // Only open cells have arrays allocated, so every index into dist or
-                    // lookupTable must be guarded by an Open check like this one.
+                    // lookupTable must be guarded by a Path check like this one.
                     if (m_graph.nodes[x, y, z].nodeType == NodeTypes.Path)
                     {
                         for (int i = 0; i < mapDepth; i++)
