@@ -185,7 +185,7 @@ public class MapData : MonoBehaviour
             {
                 for (int i = 0; i < width; ++i)
                 {
-                    if (lines[j].Length > i)
+                    if (lines[j + v].Length > i)
                         //store in 2d array
                         levelData[i, j, k] = (int)char.GetNumericValue(lines[j + v][i]);
                 }

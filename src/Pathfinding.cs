@@ -388,34 +388,34 @@ public class Pathfinding : MonoBehaviour
                 {
                     if(distance > 1 && heuristic == "Manhattan Distance")
                     {
-                        // The break ends the whole neighbour loop, not just this neighbour. Every
-                        // later neighbour of this node is skipped as well, so the result depends
-                        // on the order of adjacentNodes.
-                        break;
+                        // Only this neighbour is skipped; later neighbours are still expanded.
+                        continue;
                     }
                 }
                 else
                 {
-                    // On a 3D graph only same-layer moves longer than 1 end the loop. Moves
+                    // On a 3D graph only same-layer moves longer than 1 are skipped. Moves
                     // between layers are still allowed at any distance.
                     if(distance > 1 && node.zIndex == node.adjacentNodes[index].zIndex && heuristic == "Manhattan Distance")
                     {
-                        break;
+                        continue;
                     }
                 }
             // g - the cost of the path from the start node to the previous + 1
             float gPrime = node.distanceTraveled + distance;
 
             // check if the distance traveled (our gPrime) is less than the previous calculated node distance
-            if (gPrime < node.adjacentNodes[index].distanceTraveled)
+            bool cheaperRoute = gPrime < node.adjacentNodes[index].distanceTraveled;
+            if (cheaperRoute)
             {
                 // if so, we set the previous node to this node
                 node.adjacentNodes[index].previousNode = node;
                 node.adjacentNodes[index].distanceTraveled = gPrime;
             }
 
-            // if the FRONTIER does not contain the node,
-            if (m_frontierNodesPriorityQueue.Contains(node.adjacentNodes[index]) == false)
+            // if the FRONTIER does not contain the node, or holds it at a dearer cost,
+            bool queued = m_frontierNodesPriorityQueue.Contains(node.adjacentNodes[index]);
+            if (queued == false || cheaperRoute)
             {
 
                 // the path cost H to the goal node using the heuristic
@@ -443,8 +443,21 @@ public class Pathfinding : MonoBehaviour
                 }
                 node.adjacentNodes[index].fAmount = node.adjacentNodes[index].distanceTraveled + H;
 
-                // and add it
-                m_frontierNodesPriorityQueue.Enqueue(node.adjacentNodes[index]);
+                if (queued)
+                {
+                    // A queued node has a new, lower cost, so the frontier is queued again in order.
+                    List<Nodes> frontier = new List<Nodes>(m_frontierNodesPriorityQueue.ToList());
+                    m_frontierNodesPriorityQueue.Clear();
+                    foreach (Nodes item in frontier)
+                    {
+                        m_frontierNodesPriorityQueue.Enqueue(item);
+                    }
+                }
+                else
+                {
+                    // and add it
+                    m_frontierNodesPriorityQueue.Enqueue(node.adjacentNodes[index]);
+                }
 
             }
         }
@@ -495,6 +508,8 @@ public class Pathfinding : MonoBehaviour
     //Method used to Append results to the a .txt file Results Log within the assets folder in Unity
     void OutputResults(string algorithm)
     {
+        // This run's entry starts at the current end of the results text; only the entry is logged.
+        int entryStart = AlgorithmResults.text.Length;
         AlgorithmResults.text += "\n" + algorithm + " : elapsed time = " + timer.Elapsed.TotalMilliseconds + " Milliseconds. \n";
         AlgorithmResults.text += "Amount of nodes explored : " + m_exploredNodes.Count + "\n";
         AlgorithmResults.text += "Amount of nodes in the Path : " + m_pathNodes.Count + "\n";
@@ -512,14 +527,14 @@ public class Pathfinding : MonoBehaviour
         {
            
 
-            // On the first run the file is created with the text, and then the line below appends
-            // the same text again.
-            File.WriteAllText(path, AlgorithmResults.text);
+            // On the first run the file is created with the entry.
+            File.WriteAllText(path, AlgorithmResults.text.Substring(entryStart));
         }
-
-        // The whole accumulated results text is appended each time, so earlier entries repeat in
-        // the file.
-        File.AppendAllText(path, AlgorithmResults.text);
+        else
+        {
+            // Later runs append only their own entry, so earlier entries are not repeated.
+            File.AppendAllText(path, AlgorithmResults.text.Substring(entryStart));
+        }
 
 
     }
@@ -577,6 +592,10 @@ public class Pathfinding : MonoBehaviour
         FindShortestPaths(mapWidth, mapHeight, mapDepth);
 
         FloydWarshallTimer.Stop();
+        // The table's build time is reported here, and the timer reset, so the lookup's time is its own.
+        int entryStart = AlgorithmResults.text.Length;
+        AlgorithmResults.text += "\nFloyd-Warshall Lookup Table: " + FloydWarshallTimer.Elapsed.TotalMilliseconds + " Milliseconds\n";
+        FloydWarshallTimer.Reset();
 
         //Find the appropriate path to the results file
         var path = Application.dataPath + "/ResultLog.txt";
@@ -586,10 +605,12 @@ public class Pathfinding : MonoBehaviour
         {
           
 
-            File.WriteAllText(path, AlgorithmResults.text);
+            File.WriteAllText(path, AlgorithmResults.text.Substring(entryStart));
         }
-
-        File.AppendAllText(path, AlgorithmResults.text);
+        else
+        {
+            File.AppendAllText(path, AlgorithmResults.text.Substring(entryStart));
+        }
     }
 
     private void SetFloydWarshallArrays(int mapWidth, int mapHeight, int mapDepth)
@@ -1006,6 +1027,8 @@ public class Pathfinding : MonoBehaviour
         Nodes originalStartNode = m_startNode;
         Nodes originalGoalNode = m_goalNode;
         HierarchicalTimer.Start();
+        // Everything this run adds to the results text, from here on, is its log entry.
+        int entryStart = AlgorithmResults.text.Length;
 
         //Creating the clusters for the map
         CreateMapClusters();
@@ -1114,10 +1137,12 @@ public class Pathfinding : MonoBehaviour
         //Setting up the first run cause we need to create it on 
         if (!File.Exists(path))
         {
-            File.WriteAllText(path, AlgorithmResults.text);
+            File.WriteAllText(path, AlgorithmResults.text.Substring(entryStart));
         }
-
-        File.AppendAllText(path, AlgorithmResults.text);
+        else
+        {
+            File.AppendAllText(path, AlgorithmResults.text.Substring(entryStart));
+        }
 
 
         //Clearing the internal pathfinding class datastructures as to not have an override 

@@ -300,6 +300,17 @@ public class PriorityQueue<T>
 
             heap[minRootHeapPosition].RemoveAt(1);
 
+            // The cheapest node left is swapped to the front, so the tree's root stays its minimum.
+            for (int i = 1; i < heap[minRootHeapPosition].Count; i++)
+            {
+                if (heap[minRootHeapPosition][i].CompareNodePriority(heap[minRootHeapPosition][0]) < 0)
+                {
+                    Nodes temp = heap[minRootHeapPosition][0];
+                    heap[minRootHeapPosition][0] = heap[minRootHeapPosition][i];
+                    heap[minRootHeapPosition][i] = temp;
+                }
+            }
+
             rootNodes.Add(heap[heap.Count - 1][0]);
 
             rootNodes[minRootHeapPosition] = heap[minRootHeapPosition][0];
@@ -325,7 +336,7 @@ public class PriorityQueue<T>
     {
         for (int i = 0; i < heap.Count - 1; i++)
         {
-            for (int j = i + 1; j < heap.Count - 1; j++)
+            for (int j = i + 1; j < heap.Count; j++)
             {
                 // Trees of equal size are combined into one, and the later tree is removed from
                 // both heap and rootNodes.
@@ -350,7 +361,7 @@ public class PriorityQueue<T>
             minRootHeapPosition = 0;
         }
 
-        for (int i = 0; i < rootNodes.Count - 1; i++)
+        for (int i = 0; i < rootNodes.Count; i++)
         {
             if (rootNodes[i].fAmount < minRoot.fAmount)
             {

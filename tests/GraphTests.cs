@@ -97,11 +97,12 @@ public class GraphTests
     }
 
     [Fact]
-    public void Fibonacci_queue_gives_every_node_back_once()
+    public void Fibonacci_queue_gives_nodes_back_cheapest_first()
     {
-        List<float> given = DequeueAll("Fibonacci", 5, 1, 4, 6, 2, 3);
-        given.Sort();
-        Assert.Equal(new List<float> { 1, 2, 3, 4, 5, 6 }, given);
+        Assert.Equal(new List<float> { 1, 2, 3, 4, 5, 6 }, DequeueAll("Fibonacci", 5, 1, 4, 6, 2, 3));
+        // A cheaper node after a dearer one, and nine nodes whose trees are merged and split.
+        Assert.Equal(new List<float> { 1, 2 }, DequeueAll("Fibonacci", 2, 1));
+        Assert.Equal(new List<float> { 1, 3, 4, 5, 6, 7, 7, 7, 9 }, DequeueAll("Fibonacci", 3, 5, 7, 4, 7, 9, 7, 6, 1));
     }
 
     [Fact]

@@ -134,12 +134,17 @@ public class SceneTests
     [Fact]
     public void Each_heuristic_steers_A_star_its_own_way()
     {
+        Run("Select2DLevels", "Select2DMap3", "StartSearch");
+        int bfsLength = LastNumber("Amount of nodes in the Path");
         HashSet<int> explored = new HashSet<int>();
         foreach (string heuristic in new[] { "Manhattan Distance", "Euclidean Distance", "Diagonal Distance" })
         {
             Run("Select2DLevels", "Select2DMap3", "algorithms A* Search", "heuristics " + heuristic, "StartSearch");
             AssertPath();
             explored.Add(LastNumber("Amount of nodes explored"));
+            // With diagonal steps the cheapest path here has as few nodes as BFS's.
+            if (heuristic != "Manhattan Distance")
+                Assert.Equal(bfsLength, LastNumber("Amount of nodes in the Path"));
         }
         Assert.Equal(3, explored.Count);
     }
