@@ -129,15 +129,15 @@ public class PriorityQueue<T>
 
             while (index > 0)
             {
-                int nextIndex = (index - 1) / 2;
+                int parentIndex = (index - 1) / 2;
 
-                if (data[index].CompareNodePriority(data[nextIndex]) < 0)
+                if (data[index].CompareNodePriority(data[parentIndex]) < 0)
                 {
                     Nodes temp = data[index];
-                    data[index] = data[nextIndex];
-                    data[nextIndex] = temp;
+                    data[index] = data[parentIndex];
+                    data[parentIndex] = temp;
 
-                    index = nextIndex;
+                    index = parentIndex;
                 }
                 else
                 {
