@@ -515,7 +515,7 @@ public class Pathfinding : MonoBehaviour
         AlgorithmResults.text += "Amount of nodes in the Path : " + m_pathNodes.Count + "\n";
         // Walls and non-nodes are removed from the denominator. Example: 400 cells, 50 walls and 0
         // non-nodes with 70 explored gives 70/350 = 20%.
-        float percentageOfNodesExplored = (float) m_exploredNodes.Count / (float) (m_graph.nodes.Length - m_graph.walls.Count - m_graph.nonNodes.Count);
+        float percentageOfNodesExplored = (float) m_exploredNodes.Count / (m_graph.nodes.Length - m_graph.walls.Count - m_graph.nonNodes.Count);
         AlgorithmResults.text += "Percentage of Map nodes explored : " + (percentageOfNodesExplored * 100) + "%\n";
 
 
@@ -629,18 +629,18 @@ public class Pathfinding : MonoBehaviour
                         dist[z, y, x] = new float[mapDepth, mapHeight, mapWidth];
                         lookupTable[z, y, x] = new List<Nodes>[mapDepth, mapHeight, mapWidth];
                         //a value of infinity makes the algorithm seem like no solution exist
-                        for (int count = 0; count < mapDepth; count++)
+                        for (int d = 0; d < mapDepth; d++)
                         {
                             for (int j = 0; j < mapHeight; j++)
                             {
                                 for (int w = 0; w < mapWidth; w++)
                                 {
-                                    if (m_graph.nodes[w, j, count].nodeType == NodeTypes.Path)
+                                    if (m_graph.nodes[w, j, d].nodeType == NodeTypes.Path)
                                     { 
                                    // Infinity marks "no known route yet". Pairs that are never
                                    // relaxed stay infinite and keep an empty path list.
-                                   dist[z, y, x][count, j, w] = float.PositiveInfinity;
-                                    lookupTable[z, y, x][count, j, w] = new List<Nodes>();
+                                   dist[z, y, x][d, j, w] = float.PositiveInfinity;
+                                    lookupTable[z, y, x][d, j, w] = new List<Nodes>();
                                 }
                                 }
                             }
@@ -1078,7 +1078,7 @@ public class Pathfinding : MonoBehaviour
                     }
                     if (isComplete)
                     {
-                        List<Nodes> epath = new List<Nodes>();
+                        List<Nodes> clusterPath = new List<Nodes>();
                         Nodes temp;
                         if (transitionNode == m_goalNode)
                         {
@@ -1094,15 +1094,15 @@ public class Pathfinding : MonoBehaviour
 
                         while (temp != null)
                         {
-                            epath.Insert(0, temp);
+                            clusterPath.Insert(0, temp);
                             temp = temp.previousNode;
                         }
 
                         // The chain is collected from the leg's root outwards and then reversed.
                         // Prepending it places each new leg ahead of the earlier ones in
                         // m_pathNodes.
-                        epath.Reverse();
-                        m_pathNodes.InsertRange(0, epath);
+                        clusterPath.Reverse();
+                        m_pathNodes.InsertRange(0, clusterPath);
 
 
                         currentNode = transitionNode;
@@ -1127,7 +1127,7 @@ public class Pathfinding : MonoBehaviour
         AlgorithmResults.text += "\nHierarchical Pathfinding Optimization : Elapsed Time = " + HierarchicalTimer.Elapsed.TotalMilliseconds + " Milliseconds \n";
         AlgorithmResults.text += "Amount of Nodes explored: " + m_exploredNodes.Count + "\n";
         AlgorithmResults.text += "Amount of Nodes in the path : " + m_pathNodes.Count + "\n";
-        float percentageOfNodesExplored = (float)m_exploredNodes.Count / (float)(m_graph.nodes.Length - m_graph.walls.Count - m_graph.nonNodes.Count);
+        float percentageOfNodesExplored = (float)m_exploredNodes.Count / (m_graph.nodes.Length - m_graph.walls.Count - m_graph.nonNodes.Count);
         AlgorithmResults.text += "Percentage of Map nodes explored : " + (percentageOfNodesExplored * 100) + "%\n";
 
 
