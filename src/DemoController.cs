@@ -189,19 +189,18 @@ public class DemoController : MonoBehaviour
     private void ResetMap()
     {
         //Reset the node tiles to their original type
-        NodeView[,,] a = m_graphView.nodeViews;
-        int row = a.GetUpperBound(0);
-        int column = a.GetUpperBound(1);
-        int depth = a.GetUpperBound(2);
+        NodeView[,,] nodeViews = m_graphView.nodeViews;
+        int row = nodeViews.GetUpperBound(0);
+        int column = nodeViews.GetUpperBound(1);
+        int depth = nodeViews.GetUpperBound(2);
         // Upper bounds are inclusive, hence <=.
-        for (int i = a.GetLowerBound(0); i <= row; ++i)
+        for (int i = nodeViews.GetLowerBound(0); i <= row; ++i)
         {
-            for (int j = a.GetLowerBound(1); j <= column; ++j)
+            for (int j = nodeViews.GetLowerBound(1); j <= column; ++j)
             {
-                for (int k = a.GetLowerBound(2); k <= depth; ++k)
+                for (int k = nodeViews.GetLowerBound(2); k <= depth; ++k)
                 {
-                    NodeView current;
-                    current = a[i, j, k];
+                    NodeView current = nodeViews[i, j, k];
                     // Unity destroys objects at the end of the frame, so the old tiles still exist
                     // while CreateMap creates the new ones.
                     Destroy(current.tile);
